@@ -1,0 +1,22 @@
+using Microsoft.Xna.Framework.Content;
+
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Media;
+
+namespace Gravity_Well
+{
+    public class BlackHole
+    {
+        public Vector2 pos;
+        public Rectangle rect;
+
+        public BlackHole(Vector2 pos)
+        {
+            this.pos = pos;
+            rect = new Rectangle((int)pos.X + 10, (int)pos.Y + 10, 10, 10);
+        }
+    }
+}

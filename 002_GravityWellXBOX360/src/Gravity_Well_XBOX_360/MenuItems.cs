@@ -1,0 +1,27 @@
+#region Using Statements
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Content;
+#endregion
+
+namespace Gravity_Well
+{
+    public class MenuItems
+    {
+        public string menuString;        
+        public Vector2 pos;
+        public int menuChoice;
+        public bool selectable;
+        public Color colour;
+
+        public MenuItems(string menuString, Vector2 pos, int menuChoice, bool selectable)
+        {
+            this.menuString = menuString;
+            this.pos = pos;
+            this.selectable = selectable;
+            this.menuChoice = menuChoice;
+            this.colour = Color.White;
+        }
+
+    }
+}
