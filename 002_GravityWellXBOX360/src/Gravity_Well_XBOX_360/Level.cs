@@ -91,7 +91,7 @@ namespace Gravity_Well
             // Load the level file
             int gridWidth;
             List<string> lines = new List<string>();
-            using (StreamReader reader = new StreamReader(path))
+            using (StreamReader reader = new StreamReader(TitleContainer.OpenStream(path)))
             {
                 string line = reader.ReadLine();
                 gridWidth = line.Length;

@@ -101,7 +101,7 @@ namespace Gravity_Well
             
             List<string> stringSet = new List<string>();
             //reads the txt file and loads it into a stringSet Character array
-            using (StreamReader reader = new StreamReader(path))
+            using (StreamReader reader = new StreamReader(TitleContainer.OpenStream(path)))
             {
                 string line = reader.ReadLine();
                 int width = line.Length;

@@ -1199,7 +1199,7 @@ namespace Gravity_Well
             }
             else if (ship.speed.X < 0 && ship.speed.Y > 0)
             {
-                if (this.ShipFromTopRight(ship, forcefield))
+                if (ShipFromTopRight(ship, forcefield))
                 {
                     return (new Vector2(ship.speed.X * -2.5f, 0));
                 }
@@ -1241,7 +1241,7 @@ namespace Gravity_Well
             }
             else if (ship.speed.X < 0 && ship.speed.Y > 0)
             {
-                if (!this.ShipFromTopRight(ship, forcefield))
+                if (!ShipFromTopRight(ship, forcefield))
                 {
                     return (new Vector2(0, ship.speed.Y * -2.5f));
                 }
@@ -1286,7 +1286,7 @@ namespace Gravity_Well
             }
             else if (ship.speed.X < 0 && ship.speed.Y > 0)
             {
-                if (this.AstFromTopRight(ship, forcefield))
+                if (AstFromTopRight(ship, forcefield))
                 {
                     return (new Vector2(ship.speed.X * -2.5f, 0));
                 }
@@ -1331,7 +1331,7 @@ namespace Gravity_Well
             }
             else if (ship.speed.X < 0 && ship.speed.Y > 0)
             {
-                if (!this.AstFromTopRight(ship, forcefield))
+                if (!AstFromTopRight(ship, forcefield))
                 {
                     return (new Vector2(0, ship.speed.Y * -2.5f));
                 }
