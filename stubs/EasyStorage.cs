@@ -48,7 +48,7 @@ namespace EasyStorage
         /// The program's own folder: each program compiles this file into its own assembly.
         /// </summary>
         private static string root = Path.Combine(
-            Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData),
+            Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create),
             typeof(SaveDevice).Assembly.GetName().Name);
 
         protected bool selected;

@@ -2988,8 +2988,8 @@ namespace Gravity_Well
                     this.global.score[i] = 5001;
                 }
 
-                this.global.brightness = false;
-                this.global.brightfloat = 0.4f;
+                this.brightnesschosen = false;
+                this.backbrightness = 0.4f;
 
                 Save(this.whocontrols);
                 GetHighscore();
