@@ -15,7 +15,7 @@ namespace Gravity_Well
             
             try
             {
-                using (Game1 game = new Game1())
+                Game1 game = new Game1();
                 {
                     game.Run();
                 }
