@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using Microsoft.Xna.Framework;
 using Xunit;
 
@@ -6,31 +8,279 @@ using Xunit;
 
 namespace Gravity_Well
 {
+    /// <summary>
+    /// One test a job of ../shared/JOBS.md, program 2, through Game1 as Program.Main runs it.
+    /// </summary>
     public class JobTests
     {
-        [Fact]
-        public void Debug()
+        private Game1 game = new Game1();
+
+        private T F<T>(string field)
         {
-            Game1 game = new Game1();
-            List<string> log = new List<string>();
-            Driver.Run(game, () => Script(game, log));
-            System.IO.File.WriteAllLines("/tmp/debug.log", log);
+            return Driver.Get<T>(game, field);
         }
 
-        private IEnumerable<int> Script(Game1 game, List<string> log)
+        private Level Level
+        {
+            get { return F<Level>("level"); }
+        }
+
+        private IEnumerable<object> ToMenu()
         {
             yield return 5;
-            foreach (int f in Driver.Press("Start")) yield return f;
-            foreach (int f in Driver.Press("A")) yield return f;
-            foreach (int f in Driver.Press("A")) yield return f;
-            VirtualGamePad.SetButton("Y", true);
-            for (int i = 0; i < 80; i++)
+            yield return Driver.Press("Start");
+            yield return Driver.Until(() => F<int>("menuNum") == 1);
+        }
+
+        private IEnumerable<object> MoveTo(int item)
+        {
+            while (F<int>("menuChoiceNum") != item)
+                yield return Driver.Press(F<int>("menuChoiceNum") < item ? "DPadDown" : "DPadUp");
+        }
+
+        /// <summary>
+        /// Start Game, then A on the level's start screen.
+        /// </summary>
+        private IEnumerable<object> Play()
+        {
+            yield return MoveTo(0);
+            yield return Driver.Press("A");
+            Assert.True(F<bool>("startedLevel"));
+            yield return Driver.Press("A");
+            Assert.False(F<bool>("startedLevel"));
+        }
+
+        [Fact]
+        public void Job1_StartShowsPressStart()
+        {
+            Assert.True(Driver.Run(game, Script()));
+
+            IEnumerable<object> Script()
             {
-                Level level = Driver.Get<Level>(game, "level");
-                log.Add(i + " " + level.player.pos + " " + level.player.alive + " " + Driver.Get<bool>(game, "finishedLevel") + " " + Driver.Get<bool>(game, "startedLevel"));
-                yield return 0;
+                yield return 5;
+                Assert.Equal(0, F<int>("menuNum"));
+                Assert.Equal("Press Start", F<Menu>("currentmenu").menuItems[0].menuString);
+                Assert.Equal(1280, game.GraphicsDevice.PresentationParameters.BackBufferWidth);
             }
-            VirtualGamePad.SetButton("Y", false);
+        }
+
+        [Fact]
+        public void Job2_StartOpensTheMenuWithTheSavedOptions()
+        {
+            Driver.SetOptions(game, "3", "True", "True", "False");
+            Assert.True(Driver.Run(game, Script()));
+
+            IEnumerable<object> Script()
+            {
+                yield return ToMenu();
+                Assert.Equal(new[] { "Start Game", "Level", "Music: ON", "Sound Effects: OFF", "Difficulty: Easy", "Credits", "Delete Saved Data", "Exit Game" },
+                    F<Menu>("currentmenu").menuItems.ConvertAll(item => item.menuString));
+                Assert.Equal(3, F<int>("levelNum"));
+                Assert.False(F<bool>("difficult"));
+            }
+        }
+
+        [Fact]
+        public void Job3_MenuMovesAndLevelStaysWithinUnlockedLevels()
+        {
+            Driver.SetOptions(game, "2", "False", "False", "False");
+            Assert.True(Driver.Run(game, Script()));
+
+            IEnumerable<object> Script()
+            {
+                yield return ToMenu();
+                yield return Driver.Press("DPadDown");
+                Assert.Equal("Level", F<MenuItems>("menuItem").menuString);
+                Assert.Equal(Color.Red, F<MenuItems>("menuItem").colour);
+                yield return Driver.Press("DPadRight");
+                Assert.Equal(2, F<int>("levelNum"));
+                yield return Driver.Press("DPadLeft");
+                yield return Driver.Press("DPadLeft");
+                Assert.Equal(1, F<int>("levelNum"));
+                yield return Driver.Press("DPadRight");
+                Assert.Equal(2, F<int>("levelNum"));
+                yield return Driver.Hold("DPadDown", 50);
+                Assert.True(F<int>("menuChoiceNum") >= 3);
+                int held = F<int>("menuChoiceNum");
+                yield return Driver.Press("DPadUp");
+                Assert.Equal(held - 1, F<int>("menuChoiceNum"));
+            }
+        }
+
+        [Fact]
+        public void Job4_TogglesAreSavedWithTheOptions()
+        {
+            Driver.SetOptions(game, null);
+            Assert.True(Driver.Run(game, Script()));
+            Assert.Equal(new[] { "1", "True", "True", "True" }, Driver.Options(game));
+
+            IEnumerable<object> Script()
+            {
+                yield return ToMenu();
+                for (int item = 2; item <= 4; item++)
+                {
+                    yield return MoveTo(item);
+                    yield return Driver.Press("A");
+                }
+                Assert.Equal("Difficulty: Easy", F<MenuItems>("menuItem").menuString);
+                yield return MoveTo(0);
+                yield return Driver.Press("A");
+            }
+        }
+
+        [Fact]
+        public void Job5_PlayOnHardTouchingAWellExplodesTheShip()
+        {
+            Driver.SetOptions(game, "1", "False", "True", "False");
+            Assert.True(Driver.Run(game, Script()));
+
+            IEnumerable<object> Script()
+            {
+                yield return ToMenu();
+                yield return MoveTo(0);
+                yield return Driver.Press("A");
+                Assert.True(F<Cue>("myCue").IsPlaying);
+                Assert.Equal(1, F<int>("levelNum"));
+                yield return Driver.Press("B");
+                Assert.False(F<bool>("startedLevel"));
+                VirtualGamePad.SetButton("B", true);
+                yield return Driver.Until(() => !Level.player.alive);
+                VirtualGamePad.SetButton("B", false);
+                Assert.Single(Level.explosions);
+                Assert.False(Level.gravitywell[1].exists);
+            }
+        }
+
+        [Fact]
+        public void Job5_PlayOnEasyTouchingAWellLeavesTheShip()
+        {
+            Driver.SetOptions(game, "1", "True", "False", "False");
+            Assert.True(Driver.Run(game, Script()));
+
+            IEnumerable<object> Script()
+            {
+                yield return ToMenu();
+                yield return Play();
+                VirtualGamePad.SetButton("B", true);
+                yield return Driver.Until(() => Level.player.playerRect.Intersects(Level.gravitywell[1].rect));
+                yield return 2;
+                VirtualGamePad.SetButton("B", false);
+                Assert.True(Level.player.alive);
+                Assert.Empty(Level.explosions);
+            }
+        }
+
+        [Fact]
+        public void Job6_PauseRestartBackToMenuAndBackOnTheMenuExits()
+        {
+            Driver.SetOptions(game, "1", "False", "True", "False");
+            Assert.False(Driver.Run(game, Script()));
+
+            IEnumerable<object> Script()
+            {
+                yield return ToMenu();
+                yield return Play();
+                yield return Driver.Press("Start");
+                Assert.True(F<bool>("paused"));
+                yield return Driver.Press("Start");
+                Assert.False(F<bool>("paused"));
+                Level before = Level;
+                yield return Driver.Press("Back");
+                Assert.NotSame(before, Level);
+                Assert.True(F<bool>("startedLevel"));
+                yield return Driver.Press("A");
+                yield return Driver.Press("Start");
+                yield return Driver.Press("Y");
+                Assert.True(F<bool>("gamemenu"));
+                Assert.False(F<bool>("gameplaying"));
+                yield return Driver.Press("Back");
+                yield return 60;
+            }
+        }
+
+        [Fact]
+        public void Job7_SpaceportRaisesAndSavesTheHighestLevel()
+        {
+            Driver.SetOptions(game, "1", "False", "False", "False");
+            Assert.True(Driver.Run(game, Script()));
+
+            IEnumerable<object> Script()
+            {
+                yield return ToMenu();
+                yield return Play();
+                VirtualGamePad.SetButton("Y", true);
+                yield return Driver.Until(() => F<bool>("finishedLevel"));
+                VirtualGamePad.SetButton("Y", false);
+                yield return 3;
+                Assert.Equal(2, F<int>("highestLevel"));
+                Assert.Equal("2", Driver.Options(game)[0]);
+                yield return Driver.Press("Start");
+                Assert.Equal(2, F<int>("levelNum"));
+                Assert.True(F<bool>("startedLevel"));
+            }
+        }
+
+        [Fact]
+        public void Job8_SavedOptionsSurviveARestart()
+        {
+            Driver.SetOptions(game, "4", "False", "False", "False");
+            Assert.True(Driver.Run(game, First()));
+            game = new Game1();
+            Assert.True(Driver.Run(game, Second()));
+
+            IEnumerable<object> First()
+            {
+                yield return ToMenu();
+                yield return MoveTo(4);
+                yield return Driver.Press("A");
+                yield return MoveTo(2);
+                yield return Driver.Press("A");
+                yield return MoveTo(0);
+                yield return Driver.Press("A");
+            }
+
+            IEnumerable<object> Second()
+            {
+                yield return ToMenu();
+                Assert.Equal(4, F<int>("levelNum"));
+                Assert.Equal("Music: ON", F<Menu>("currentmenu").menuItems[2].menuString);
+                Assert.Equal("Difficulty: Easy", F<Menu>("currentmenu").menuItems[4].menuString);
+            }
+        }
+
+        [Fact]
+        public void Job9_CrashScreenShowsTheExceptionAndBackClosesIt()
+        {
+            string level = Path.Combine(AppContext.BaseDirectory, "Content", "Levels", "40.txt");
+            Driver.SetOptions(game, "40", "False", "False", "False");
+            File.Move(level, level + ".hidden");
+            Exception crash;
+            try
+            {
+                crash = Assert.Throws<FileNotFoundException>(() => Driver.Run(game, Script()));
+            }
+            finally
+            {
+                File.Move(level + ".hidden", level);
+            }
+            CrashDebugGame crashgame = new CrashDebugGame(crash);
+            Assert.False(Driver.Run(crashgame, CrashScript()));
+
+            IEnumerable<object> Script()
+            {
+                yield return ToMenu();
+                yield return Driver.Press("A");
+            }
+
+            IEnumerable<object> CrashScript()
+            {
+                yield return 10;
+                Color[] screen = Driver.Screen(crashgame);
+                int width = crashgame.GraphicsDevice.PresentationParameters.BackBufferWidth;
+                Assert.Contains(screen[(105 * width)..(200 * width)], pixel => pixel == Color.White);
+                yield return Driver.Press("Back");
+                yield return 60;
+            }
         }
     }
 }
