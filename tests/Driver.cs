@@ -13,6 +13,12 @@ namespace Gravity_Well
 {
     public class Driver : DrawableGameComponent
     {
+        /// <summary>
+        /// Every game run: a game is never disposed here, and a finalized one would destroy its
+        /// window (and MonoGame's Game.Instance) under the games that follow.
+        /// </summary>
+        private static List<Game> games = new List<Game>();
+
         private Stack<IEnumerator<object>> scripts = new Stack<IEnumerator<object>>();
         private int wait;
         private bool finished;
@@ -35,6 +41,7 @@ namespace Gravity_Well
         /// </summary>
         public static bool Run(Game game, IEnumerable<object> script)
         {
+            games.Add(game);
             VirtualGamePad.Attach();
             foreach (string button in new[] { "A", "B", "X", "Y", "Back", "Start", "DPadUp", "DPadDown", "DPadLeft", "DPadRight" })
                 VirtualGamePad.SetButton(button, false);

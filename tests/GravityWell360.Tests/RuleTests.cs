@@ -20,6 +20,7 @@ namespace Gravity_Well
 
         public RuleTests()
         {
+            GC.SuppressFinalize(game);
             level.asteroids = new List<Asteroid>();
             level.forceFields = new List<Forcefields>();
             level.explosions = new List<Explosion>();
