@@ -111,6 +111,25 @@ namespace Gravity_Well
             }
         }
 
+        /// <summary>
+        /// Start on the title, then frames until the menu is open.
+        /// </summary>
+        public static IEnumerable<object> ToMenu(Game game)
+        {
+            yield return 5;
+            yield return Press("Start");
+            yield return Until(() => Get<int>(game, "menuNum") == 1);
+        }
+
+        /// <summary>
+        /// Down or up on the menu until the item is highlighted.
+        /// </summary>
+        public static IEnumerable<object> MoveTo(Game game, int item)
+        {
+            while (Get<int>(game, "menuChoiceNum") != item)
+                yield return Press(Get<int>(game, "menuChoiceNum") < item ? "DPadDown" : "DPadUp");
+        }
+
         public static T Get<T>(object owner, string field)
         {
             return (T)Field(owner, field).GetValue(owner);
@@ -150,6 +169,25 @@ namespace Gravity_Well
         private static string OptionsPath(Game game)
         {
             return Path.Combine(Environment.GetEnvironmentVariable("XDG_DATA_HOME"), game.GetType().Assembly.GetName().Name, Global.containerName, Global.fileName_options);
+        }
+
+        /// <summary>
+        /// Runs the crash screen as Program.Main does after the exception: its text is drawn in white
+        /// and Back closes it.
+        /// </summary>
+        public static void AssertCrashScreen(Exception crash)
+        {
+            CrashDebugGame crashgame = new CrashDebugGame(crash);
+            Xunit.Assert.False(Run(crashgame, Script()));
+
+            IEnumerable<object> Script()
+            {
+                yield return 10;
+                int width = crashgame.GraphicsDevice.PresentationParameters.BackBufferWidth;
+                Xunit.Assert.Contains(Screen(crashgame)[(105 * width)..(200 * width)], pixel => pixel == Color.White);
+                yield return Press("Back");
+                yield return 60;
+            }
         }
 
         /// <summary>

@@ -25,25 +25,12 @@ namespace Gravity_Well
             get { return F<Level>("level"); }
         }
 
-        private IEnumerable<object> ToMenu()
-        {
-            yield return 5;
-            yield return Driver.Press("Start");
-            yield return Driver.Until(() => F<int>("menuNum") == 1);
-        }
-
-        private IEnumerable<object> MoveTo(int item)
-        {
-            while (F<int>("menuChoiceNum") != item)
-                yield return Driver.Press(F<int>("menuChoiceNum") < item ? "DPadDown" : "DPadUp");
-        }
-
         /// <summary>
         /// Start Game, then A on the level's start screen.
         /// </summary>
         private IEnumerable<object> Play()
         {
-            yield return MoveTo(0);
+            yield return Driver.MoveTo(game, 0);
             yield return Driver.Press("A");
             Assert.True(F<bool>("startedLevel"));
             yield return Driver.Press("A");
@@ -72,7 +59,7 @@ namespace Gravity_Well
 
             IEnumerable<object> Script()
             {
-                yield return ToMenu();
+                yield return Driver.ToMenu(game);
                 Assert.Equal(new[] { "Start Game", "Level", "Music: ON", "Sound Effects: OFF", "Difficulty: Easy", "Credits", "Delete Saved Data", "Exit Game" },
                     F<Menu>("currentmenu").menuItems.ConvertAll(item => item.menuString));
                 Assert.Equal(3, F<int>("levelNum"));
@@ -88,7 +75,7 @@ namespace Gravity_Well
 
             IEnumerable<object> Script()
             {
-                yield return ToMenu();
+                yield return Driver.ToMenu(game);
                 yield return Driver.Press("DPadDown");
                 Assert.Equal("Level", F<MenuItems>("menuItem").menuString);
                 Assert.Equal(Color.Red, F<MenuItems>("menuItem").colour);
@@ -116,14 +103,14 @@ namespace Gravity_Well
 
             IEnumerable<object> Script()
             {
-                yield return ToMenu();
+                yield return Driver.ToMenu(game);
                 for (int item = 2; item <= 4; item++)
                 {
-                    yield return MoveTo(item);
+                    yield return Driver.MoveTo(game, item);
                     yield return Driver.Press("A");
                 }
                 Assert.Equal("Difficulty: Easy", F<MenuItems>("menuItem").menuString);
-                yield return MoveTo(0);
+                yield return Driver.MoveTo(game, 0);
                 yield return Driver.Press("A");
             }
         }
@@ -136,8 +123,8 @@ namespace Gravity_Well
 
             IEnumerable<object> Script()
             {
-                yield return ToMenu();
-                yield return MoveTo(0);
+                yield return Driver.ToMenu(game);
+                yield return Driver.MoveTo(game, 0);
                 yield return Driver.Press("A");
                 Assert.True(F<Cue>("myCue").IsPlaying);
                 Assert.Equal(1, F<int>("levelNum"));
@@ -159,7 +146,7 @@ namespace Gravity_Well
 
             IEnumerable<object> Script()
             {
-                yield return ToMenu();
+                yield return Driver.ToMenu(game);
                 yield return Play();
                 VirtualGamePad.SetButton("B", true);
                 yield return Driver.Until(() => Level.player.playerRect.Intersects(Level.gravitywell[1].rect));
@@ -178,7 +165,7 @@ namespace Gravity_Well
 
             IEnumerable<object> Script()
             {
-                yield return ToMenu();
+                yield return Driver.ToMenu(game);
                 yield return Play();
                 yield return Driver.Press("Start");
                 Assert.True(F<bool>("paused"));
@@ -206,7 +193,7 @@ namespace Gravity_Well
 
             IEnumerable<object> Script()
             {
-                yield return ToMenu();
+                yield return Driver.ToMenu(game);
                 yield return Play();
                 VirtualGamePad.SetButton("Y", true);
                 yield return Driver.Until(() => F<bool>("finishedLevel"));
@@ -230,18 +217,18 @@ namespace Gravity_Well
 
             IEnumerable<object> First()
             {
-                yield return ToMenu();
-                yield return MoveTo(4);
+                yield return Driver.ToMenu(game);
+                yield return Driver.MoveTo(game, 4);
                 yield return Driver.Press("A");
-                yield return MoveTo(2);
+                yield return Driver.MoveTo(game, 2);
                 yield return Driver.Press("A");
-                yield return MoveTo(0);
+                yield return Driver.MoveTo(game, 0);
                 yield return Driver.Press("A");
             }
 
             IEnumerable<object> Second()
             {
-                yield return ToMenu();
+                yield return Driver.ToMenu(game);
                 Assert.Equal(4, F<int>("levelNum"));
                 Assert.Equal("Music: ON", F<Menu>("currentmenu").menuItems[2].menuString);
                 Assert.Equal("Difficulty: Easy", F<Menu>("currentmenu").menuItems[4].menuString);
@@ -263,23 +250,12 @@ namespace Gravity_Well
             {
                 File.Move(level + ".hidden", level);
             }
-            CrashDebugGame crashgame = new CrashDebugGame(crash);
-            Assert.False(Driver.Run(crashgame, CrashScript()));
+            Driver.AssertCrashScreen(crash);
 
             IEnumerable<object> Script()
             {
-                yield return ToMenu();
+                yield return Driver.ToMenu(game);
                 yield return Driver.Press("A");
-            }
-
-            IEnumerable<object> CrashScript()
-            {
-                yield return 10;
-                Color[] screen = Driver.Screen(crashgame);
-                int width = crashgame.GraphicsDevice.PresentationParameters.BackBufferWidth;
-                Assert.Contains(screen[(105 * width)..(200 * width)], pixel => pixel == Color.White);
-                yield return Driver.Press("Back");
-                yield return 60;
             }
         }
     }

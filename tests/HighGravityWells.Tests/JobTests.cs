@@ -40,25 +40,12 @@ namespace Gravity_Well
             Driver.SetOptions(game, highest.ToString(), music, soundEffects, firstScore, "5001", "5001", "5001", "5001", "5001", brightnessChosen.ToString(), brightness);
         }
 
-        private IEnumerable<object> ToMenu()
-        {
-            yield return 5;
-            yield return Driver.Press("Start");
-            yield return Driver.Until(() => F<int>("menuNum") == 1);
-        }
-
-        private IEnumerable<object> MoveTo(int item)
-        {
-            while (F<int>("menuChoiceNum") != item)
-                yield return Driver.Press(F<int>("menuChoiceNum") < item ? "DPadDown" : "DPadUp");
-        }
-
         /// <summary>
         /// Begin (the brightness chosen), then press and release A on the level's start screen.
         /// </summary>
         private IEnumerable<object> Begin()
         {
-            yield return MoveTo(0);
+            yield return Driver.MoveTo(game, 0);
             yield return Driver.Press("A");
             Assert.True(F<bool>("startedLevel"));
             yield return Driver.Press("A");
@@ -99,7 +86,7 @@ namespace Gravity_Well
 
             IEnumerable<object> Script()
             {
-                yield return ToMenu();
+                yield return Driver.ToMenu(game);
                 Assert.True(F<bool>("saveDeviceSelected"));
                 Assert.Equal(new[] { "Begin Level", "Level", "Music ON", "Sound Effects OFF", "Credits", "Reset Saved Data", "Adjust Brightness", "Purchase Game", "Exit Game" },
                     CurrentMenu.menuItems.Select(item => item.menuString));
@@ -120,7 +107,7 @@ namespace Gravity_Well
 
             IEnumerable<object> Script()
             {
-                yield return ToMenu();
+                yield return Driver.ToMenu(game);
                 yield return Driver.Press("DPadDown");
                 Assert.Equal(1, F<int>("menuChoiceNum"));
                 Assert.Equal(Color.Red, CurrentMenu.menuItems[1].colour);
@@ -144,9 +131,9 @@ namespace Gravity_Well
 
             IEnumerable<object> Script()
             {
-                yield return ToMenu();
+                yield return Driver.ToMenu(game);
                 Assert.Equal("Begin Level", CurrentMenu.menuItems[0].menuString);
-                yield return MoveTo(1);
+                yield return Driver.MoveTo(game, 1);
                 yield return Driver.Press("DPadRight");
                 Assert.Equal(12, F<int>("levelNum"));
                 yield return Driver.Press("DPadLeft");
@@ -168,12 +155,12 @@ namespace Gravity_Well
 
             IEnumerable<object> Script()
             {
-                yield return ToMenu();
-                yield return MoveTo(2);
+                yield return Driver.ToMenu(game);
+                yield return Driver.MoveTo(game, 2);
                 yield return Driver.Press("A");
                 Assert.Equal("Music OFF", CurrentMenu.menuItems[2].menuString);
                 Assert.False(F<Cue>("menuCue").IsPlaying);
-                yield return MoveTo(3);
+                yield return Driver.MoveTo(game, 3);
                 yield return Driver.Press("A");
                 Assert.Equal("Sound Effects OFF", CurrentMenu.menuItems[3].menuString);
                 yield return Begin();
@@ -191,8 +178,8 @@ namespace Gravity_Well
 
             IEnumerable<object> Script()
             {
-                yield return ToMenu();
-                yield return MoveTo(6);
+                yield return Driver.ToMenu(game);
+                yield return Driver.MoveTo(game, 6);
                 yield return Driver.Press("A");
                 Assert.True(F<bool>("brightscreenoption"));
                 VirtualGamePad.SetAxis("RightTrigger", 1);
@@ -211,7 +198,7 @@ namespace Gravity_Well
 
             IEnumerable<object> Script()
             {
-                yield return ToMenu();
+                yield return Driver.ToMenu(game);
                 yield return Driver.Press("A");
                 Assert.True(F<bool>("brightscreen"));
                 yield return Driver.Press("A");
@@ -242,7 +229,7 @@ namespace Gravity_Well
 
             IEnumerable<object> Script()
             {
-                yield return ToMenu();
+                yield return Driver.ToMenu(game);
                 yield return Begin();
                 Assert.Equal(3, F<int>("levelNum"));
                 VirtualGamePad.SetButton("B", true);
@@ -262,7 +249,7 @@ namespace Gravity_Well
 
             IEnumerable<object> Script()
             {
-                yield return ToMenu();
+                yield return Driver.ToMenu(game);
                 yield return Begin();
                 yield return Driver.Press("Start");
                 Assert.True(F<bool>("paused"));
@@ -291,7 +278,7 @@ namespace Gravity_Well
 
             IEnumerable<object> Script()
             {
-                yield return ToMenu();
+                yield return Driver.ToMenu(game);
                 yield return Begin();
                 VirtualGamePad.SetButton("X", true);
                 yield return Driver.Until(() => !Level.player.alive);
@@ -311,7 +298,7 @@ namespace Gravity_Well
 
             IEnumerable<object> Script()
             {
-                yield return ToMenu();
+                yield return Driver.ToMenu(game);
                 yield return Begin();
                 yield return Fly("Y");
                 Assert.Equal(2, F<int>("highestLevel"));
@@ -330,7 +317,7 @@ namespace Gravity_Well
 
             IEnumerable<object> Script()
             {
-                yield return ToMenu();
+                yield return Driver.ToMenu(game);
                 yield return Begin();
                 yield return Driver.Press("Back");
                 yield return Driver.Press("A");
@@ -358,11 +345,11 @@ namespace Gravity_Well
 
             IEnumerable<object> Script()
             {
-                yield return ToMenu();
-                yield return MoveTo(7);
+                yield return Driver.ToMenu(game);
+                yield return Driver.MoveTo(game, 7);
                 yield return Driver.Press("A");
                 Assert.StartsWith("Purchase Game\nPlease sign in with an account", CurrentMenu.menuInfo[7]);
-                yield return MoveTo(0);
+                yield return Driver.MoveTo(game, 0);
                 yield return Driver.Press("A");
                 Assert.StartsWith("Your trial is almost up", Level.startLevelMess);
                 yield return Driver.Press("A");
@@ -383,14 +370,14 @@ namespace Gravity_Well
 
             IEnumerable<object> Script()
             {
-                yield return ToMenu();
-                yield return MoveTo(5);
+                yield return Driver.ToMenu(game);
+                yield return Driver.MoveTo(game, 5);
                 VirtualGamePad.SetAxis("RightTrigger", 1);
                 yield return Driver.Press("Y");
                 VirtualGamePad.SetAxis("RightTrigger", 0);
                 Assert.Equal(new[] { "1", "True", "True", "5001", "5001", "5001", "5001", "5001", "5001", "False", "0.4" }, Driver.Options(game));
                 yield return Driver.Until(() => F<int>("menuNum") == 1);
-                yield return MoveTo(0);
+                yield return Driver.MoveTo(game, 0);
                 Assert.Equal("Begin Galaxy", CurrentMenu.menuItems[0].menuString);
                 yield return Driver.Press("A");
                 Assert.True(F<bool>("brightscreen"));
@@ -412,8 +399,8 @@ namespace Gravity_Well
 
             IEnumerable<object> Script()
             {
-                yield return ToMenu();
-                yield return MoveTo(4);
+                yield return Driver.ToMenu(game);
+                yield return Driver.MoveTo(game, 4);
                 Assert.StartsWith("Game: ", CurrentMenu.menuInfo[4]);
                 VirtualGamePad.SetAxis("RightTrigger", 1);
                 VirtualGamePad.SetAxis("LeftTrigger", 1);
@@ -443,8 +430,8 @@ namespace Gravity_Well
 
             IEnumerable<object> Script()
             {
-                yield return ToMenu();
-                yield return MoveTo(8);
+                yield return Driver.ToMenu(game);
+                yield return Driver.MoveTo(game, 8);
                 yield return Driver.Press("A");
                 yield return 60;
             }
@@ -460,8 +447,8 @@ namespace Gravity_Well
 
             IEnumerable<object> First()
             {
-                yield return ToMenu();
-                yield return MoveTo(2);
+                yield return Driver.ToMenu(game);
+                yield return Driver.MoveTo(game, 2);
                 yield return Driver.Press("A");
                 yield return Begin();
                 yield return Fly("Y");
@@ -469,7 +456,7 @@ namespace Gravity_Well
 
             IEnumerable<object> Second()
             {
-                yield return ToMenu();
+                yield return Driver.ToMenu(game);
                 Assert.Equal(2, F<int>("levelNum"));
                 Assert.Equal("Music OFF", CurrentMenu.menuItems[2].menuString);
             }
@@ -490,23 +477,12 @@ namespace Gravity_Well
             {
                 File.Move(level + ".hidden", level);
             }
-            CrashDebugGame crashgame = new CrashDebugGame(crash);
-            Assert.False(Driver.Run(crashgame, CrashScript()));
+            Driver.AssertCrashScreen(crash);
 
             IEnumerable<object> Script()
             {
-                yield return ToMenu();
+                yield return Driver.ToMenu(game);
                 yield return Driver.Press("A");
-            }
-
-            IEnumerable<object> CrashScript()
-            {
-                yield return 10;
-                Color[] screen = Driver.Screen(crashgame);
-                int width = crashgame.GraphicsDevice.PresentationParameters.BackBufferWidth;
-                Assert.Contains(screen[(105 * width)..(200 * width)], pixel => pixel == Color.White);
-                yield return Driver.Press("Back");
-                yield return 60;
             }
         }
     }
