@@ -102,7 +102,7 @@ namespace Gravity_Well
                         throw new FormatException();
                 }
             }
-            catch (FormatException)
+            catch (Exception)
             {
                 Console.Error.WriteLine("VirtualGamePad: skipped: " + line);
             }
