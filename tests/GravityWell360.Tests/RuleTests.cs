@@ -87,6 +87,8 @@ namespace Gravity_Well
                 Assert.True(read.asteroids[1].heavy);
                 Assert.Single(read.whiteHoles);
                 Assert.Single(read.blackHoles);
+                for (int number = 1; number <= 40; number++)
+                    Assert.NotNull(new Level(running.Services, string.Format("Content\\Levels\\{0}.txt", number), new Global(), number).station);
                 Assert.Throws<Exception>(() => new Level(running.Services, "Content\\Levels\\ragged.txt", new Global(), 1));
             }
         }

@@ -140,6 +140,8 @@ namespace Gravity_Well
                     read.asteroids.ConvertAll(asteroid => asteroid.speed));
                 Assert.Equal(new[] { false, true, false, false, false, false }, read.asteroids.ConvertAll(asteroid => asteroid.heavy));
                 Assert.Equal(new[] { new Vector2(150, 30), new Vector2(180, 30), new Vector2(210, 30), new Vector2(240, 30) }, read.finalcredits);
+                for (int number = 1; number <= 55; number++)
+                    Assert.NotNull(new Level(running.Services, string.Format("Content\\Levels\\{0}.txt", number), new Global(), number).station);
                 Assert.Throws<Exception>(() => new Level(running.Services, "Content\\Levels\\ragged.txt", global, 1));
             }
         }
