@@ -61,7 +61,11 @@ namespace Gravity_Well
             int axis = Index(axes, name);
             if (axis == 1 || axis == 3)
                 value = -value;
-            SDL_JoystickSetVirtualAxis(joystick, axis, (short)(Math.Clamp(value, -1f, 1f) * 32767));
+            // SDL spreads a trigger's 0..1 over the whole raw range, so a released trigger is -32768.
+            if (axis >= 4)
+                SDL_JoystickSetVirtualAxis(joystick, axis, (short)(Math.Clamp(value, 0f, 1f) * 65535 - 32768));
+            else
+                SDL_JoystickSetVirtualAxis(joystick, axis, (short)(Math.Clamp(value, -1f, 1f) * 32767));
         }
 
         /// <summary>

@@ -207,12 +207,15 @@ namespace Gravity_Well
                 yield return Driver.Press("A");
                 yield return 5;
                 Assert.Equal(Vector2.Zero, Level.player.speed);
-                yield return Driver.Hold("Y", 10);
-                Assert.True(Level.player.speed.X > 0);
+                Assert.Equal(0.75f, F<Camera>("camera").camerTrans.M11, 0.01f);
                 VirtualGamePad.SetAxis("LeftTrigger", 1);
                 yield return 3;
                 Assert.True(F<Camera>("camera").camerTrans.M11 < 0.5f);
                 VirtualGamePad.SetAxis("LeftTrigger", 0);
+                yield return 3;
+                Assert.Equal(0.75f, F<Camera>("camera").camerTrans.M11, 0.01f);
+                yield return Driver.Hold("Y", 10);
+                Assert.True(Level.player.speed.X > 0);
                 int asteroids = Level.asteroids.Count;
                 Level.player.pos = new Vector2(9000, 240);
                 yield return 3;
