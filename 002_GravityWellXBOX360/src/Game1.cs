@@ -560,7 +560,7 @@ namespace Gravity_Well
             {
                 global.startlevel++;
                 finishedLevel = true;
-                levelNum++;
+                levelNum = levelNum % LevelNames.Length + 1; //After the last level, back to the first
             }//Checks to see if the player has landed on the station. If so, moves to next level
              //Each loop proccesses a specific force on the ship
             foreach (Wells well in level.gravitywell)
@@ -790,7 +790,7 @@ namespace Gravity_Well
             {
                 for (PlayerIndex index = PlayerIndex.One; index <= PlayerIndex.Four; index++)
                 {
-                    if (GamePad.GetState(index).Buttons.Start == ButtonState.Pressed)
+                    if (GamePad.GetState(index).Buttons.Start == ButtonState.Pressed && saveDevice == null)
                     {
                         whocontrols = index;
                         PromptMe();

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using EasyStorage;
 using Microsoft.Xna.Framework;
 using Xunit;
 
@@ -59,7 +61,10 @@ namespace Gravity_Well
 
             IEnumerable<object> Script()
             {
-                yield return Driver.ToMenu(game);
+                yield return 5;
+                yield return Driver.Hold("Start", 10);
+                Assert.Equal(1, F<int>("menuNum"));
+                Assert.Single(game.Components.OfType<SharedSaveDevice>());
                 Assert.Equal(new[] { "Start Game", "Level", "Music: ON", "Sound Effects: OFF", "Difficulty: Easy", "Credits", "Delete Saved Data", "Exit Game" },
                     F<Menu>("currentmenu").menuItems.ConvertAll(item => item.menuString));
                 Assert.Equal(3, F<int>("levelNum"));
@@ -203,6 +208,28 @@ namespace Gravity_Well
                 Assert.Equal("2", Driver.Options(game)[0]);
                 yield return Driver.Press("Start");
                 Assert.Equal(2, F<int>("levelNum"));
+                Assert.True(F<bool>("startedLevel"));
+            }
+        }
+
+        [Fact]
+        public void Job7_TheLastLevelLeadsBackToTheFirst()
+        {
+            Driver.SetOptions(game, "40", "False", "False", "False");
+            Assert.True(Driver.Run(game, Script()));
+
+            IEnumerable<object> Script()
+            {
+                yield return Driver.ToMenu(game);
+                yield return Play();
+                Assert.Equal(40, F<int>("levelNum"));
+                VirtualGamePad.SetButton("Y", true);
+                yield return Driver.Until(() => F<bool>("finishedLevel"));
+                VirtualGamePad.SetButton("Y", false);
+                yield return 3;
+                Assert.Equal("40", Driver.Options(game)[0]);
+                yield return Driver.Press("Start");
+                Assert.Equal(1, F<int>("levelNum"));
                 Assert.True(F<bool>("startedLevel"));
             }
         }

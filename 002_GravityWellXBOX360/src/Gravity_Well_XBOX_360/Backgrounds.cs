@@ -23,19 +23,19 @@ namespace Gravity_Well
         {
             if (ship.existenceRect.Right < backrect.Left)
             {
-                backrect = new Rectangle(backrect.X - 2000 * 7, backrect.Y, 2000, 1230);
+                backrect = new Rectangle(backrect.X - 2000 * 8, backrect.Y, 2000, 1230);
             }
             if (ship.existenceRect.Left > backrect.Right)
             {
-                backrect = new Rectangle(backrect.X + 2000 * 7, backrect.Y, 2000, 1230);
+                backrect = new Rectangle(backrect.X + 2000 * 8, backrect.Y, 2000, 1230);
             }
             if (ship.existenceRect.Top > backrect.Bottom)
             {
-                backrect = new Rectangle(backrect.X , backrect.Y + 6460, 2000, 1230);
+                backrect = new Rectangle(backrect.X , backrect.Y + 1230 * 8, 2000, 1230);
             }
             if (ship.existenceRect.Bottom < backrect.Top)
             {
-                backrect = new Rectangle(backrect.X, backrect.Y - 6460, 2000, 1230);
+                backrect = new Rectangle(backrect.X, backrect.Y - 1230 * 8, 2000, 1230);
             }
 
         }
