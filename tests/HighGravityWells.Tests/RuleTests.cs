@@ -73,6 +73,14 @@ namespace Gravity_Well
             away.speed = new Vector2(3, 3);
             Assert.Equal(Vector2.Zero, game.ReboundX(field, away));
 
+            Ship diagonal = new Ship(new Vector2(140, 131));
+            diagonal.speed = new Vector2(-4, -2);
+            Assert.Equal(new Vector2(10, 0), game.ReboundX(field, diagonal));
+            Assert.Equal(Vector2.Zero, game.ReboundY(field, diagonal));
+            Asteroid diagonalAsteroid = new Asteroid(new Vector2(150, 139), false, null, 0, -4, -2);
+            Assert.Equal(new Vector2(10, 0), game.ReboundXAst(field, diagonalAsteroid));
+            Assert.Equal(Vector2.Zero, game.ReboundYAst(field, diagonalAsteroid));
+
             Asteroid sliding = new Asteroid(new Vector2(110, 105), false, null, 0, 1, 0);
             Assert.Equal(new Vector2(-2.5f, 0), game.ReboundXAst(field, sliding));
             Assert.Equal(Vector2.Zero, game.ReboundYAst(field, sliding));

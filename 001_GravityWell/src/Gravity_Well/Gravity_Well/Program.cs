@@ -18,6 +18,7 @@ namespace Gravity_Well
                 Game1 game = new Game1();
                 {
                     game.Run();
+                    game.Dispose();
                 }
             }
             catch (Exception e)

@@ -1362,7 +1362,7 @@ namespace Gravity_Well
                 return true;
 
             // Compare angles.
-            float angle1 = Math.Abs(((ship.playerRect.Top - 15) - ffield.rect.Bottom) / ((ship.playerRect.Left - 15) - ffield.rect.Right));
+            float angle1 = Math.Abs((float)((ship.playerRect.Top - 15) - ffield.rect.Bottom) / ((ship.playerRect.Left - 15) - ffield.rect.Right));
             float angle2 = Math.Abs(ship.speed.Y / ship.speed.X);
 
             if ((angle1 > angle2))
@@ -1382,7 +1382,7 @@ namespace Gravity_Well
                 return true;
 
             // Compare angles.
-            float angle1 = Math.Abs(((ship.playerRect.Top - 15) - ffield.rect.Bottom) / ((ship.playerRect.Right - 15) - ffield.rect.Left));
+            float angle1 = Math.Abs((float)((ship.playerRect.Top - 15) - ffield.rect.Bottom) / ((ship.playerRect.Right - 15) - ffield.rect.Left));
             float angle2 = Math.Abs(ship.speed.Y / ship.speed.X);
 
             if ((angle1 > angle2))
@@ -1402,7 +1402,7 @@ namespace Gravity_Well
                 return true;
 
             // Compare angles.
-            float angle1 = Math.Abs(((ship.playerRect.Bottom - 15) - ffield.rect.Top) / ((ship.playerRect.Left - 15) - ffield.rect.Right));
+            float angle1 = Math.Abs((float)((ship.playerRect.Bottom - 15) - ffield.rect.Top) / ((ship.playerRect.Left - 15) - ffield.rect.Right));
             float angle2 = Math.Abs(ship.speed.Y / ship.speed.X);
 
             if ((angle1 > angle2))
@@ -1422,7 +1422,7 @@ namespace Gravity_Well
                 return true;
 
             // Compare angles.
-            float angle1 = Math.Abs(((ship.playerRect.Bottom - 15) - ffield.rect.Top) / ((ship.playerRect.Right - 15) - ffield.rect.Left));
+            float angle1 = Math.Abs((float)((ship.playerRect.Bottom - 15) - ffield.rect.Top) / ((ship.playerRect.Right - 15) - ffield.rect.Left));
             float angle2 = Math.Abs(ship.speed.Y / ship.speed.X);
 
             if ((angle1 > angle2))
@@ -1442,7 +1442,7 @@ namespace Gravity_Well
                 return true;
 
             // Compare angles.
-            float angle1 = Math.Abs((ship.astRect.Top - ffield.rect.Bottom) / (ship.astRect.Left - ffield.rect.Right));
+            float angle1 = Math.Abs((float)(ship.astRect.Top - ffield.rect.Bottom) / (ship.astRect.Left - ffield.rect.Right));
             float angle2 = Math.Abs(ship.speed.Y / ship.speed.X);
 
             if ((angle1 > angle2))
@@ -1462,7 +1462,7 @@ namespace Gravity_Well
                 return true;
 
             // Compare angles.
-            float angle1 = Math.Abs((ship.astRect.Top - ffield.rect.Bottom) / (ship.astRect.Right - ffield.rect.Left));
+            float angle1 = Math.Abs((float)(ship.astRect.Top - ffield.rect.Bottom) / (ship.astRect.Right - ffield.rect.Left));
             float angle2 = Math.Abs(ship.speed.Y / ship.speed.X);
 
             if ((angle1 > angle2))
@@ -1482,7 +1482,7 @@ namespace Gravity_Well
                 return true;
 
             // Compare angles.
-            float angle1 = Math.Abs((ship.astRect.Bottom - ffield.rect.Top) / (ship.astRect.Left - ffield.rect.Right));
+            float angle1 = Math.Abs((float)(ship.astRect.Bottom - ffield.rect.Top) / (ship.astRect.Left - ffield.rect.Right));
             float angle2 = Math.Abs(ship.speed.Y / ship.speed.X);
 
             if ((angle1 > angle2))
@@ -1502,7 +1502,7 @@ namespace Gravity_Well
                 return true;
 
             // Compare angles.
-            float angle1 = Math.Abs((ship.astRect.Bottom - ffield.rect.Top) / (ship.astRect.Right - ffield.rect.Left));
+            float angle1 = Math.Abs((float)(ship.astRect.Bottom - ffield.rect.Top) / (ship.astRect.Right - ffield.rect.Left));
             float angle2 = Math.Abs(ship.speed.Y / ship.speed.X);
 
             if ((angle1 > angle2))
@@ -2555,7 +2555,7 @@ namespace Gravity_Well
                 {
                     for (PlayerIndex playerIndex = PlayerIndex.One; playerIndex <= PlayerIndex.Four; playerIndex++)
                     {
-                        if (GamePad.GetState(playerIndex).Buttons.Start == ButtonState.Pressed)
+                        if (GamePad.GetState(playerIndex).Buttons.Start == ButtonState.Pressed && this.saveDevice == null)
                         {
                             this.whocontrols = playerIndex;
                             PromptMe();
