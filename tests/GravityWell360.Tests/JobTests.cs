@@ -39,6 +39,17 @@ namespace Gravity_Well
             Assert.False(F<bool>("startedLevel"));
         }
 
+        /// <summary>
+        /// Holds a well until the level is finished.
+        /// </summary>
+        private IEnumerable<object> Fly(string well)
+        {
+            VirtualGamePad.SetButton(well, true);
+            yield return Driver.Until(() => F<bool>("finishedLevel"));
+            VirtualGamePad.SetButton(well, false);
+            yield return 3;
+        }
+
         [Fact]
         public void Job1_StartShowsPressStart()
         {
@@ -200,10 +211,7 @@ namespace Gravity_Well
             {
                 yield return Driver.ToMenu(game);
                 yield return Play();
-                VirtualGamePad.SetButton("Y", true);
-                yield return Driver.Until(() => F<bool>("finishedLevel"));
-                VirtualGamePad.SetButton("Y", false);
-                yield return 3;
+                yield return Fly("Y");
                 Assert.Equal(2, F<int>("highestLevel"));
                 Assert.Equal("2", Driver.Options(game)[0]);
                 yield return Driver.Press("Start");
@@ -223,10 +231,7 @@ namespace Gravity_Well
                 yield return Driver.ToMenu(game);
                 yield return Play();
                 Assert.Equal(40, F<int>("levelNum"));
-                VirtualGamePad.SetButton("Y", true);
-                yield return Driver.Until(() => F<bool>("finishedLevel"));
-                VirtualGamePad.SetButton("Y", false);
-                yield return 3;
+                yield return Fly("Y");
                 Assert.Equal("40", Driver.Options(game)[0]);
                 yield return Driver.Press("Start");
                 Assert.Equal(1, F<int>("levelNum"));
