@@ -1987,14 +1987,7 @@ namespace Gravity_Well
         /// </summary>
         protected override void Update(GameTime gameTime)
         {
-            bool flag1;
-
             if (GamePad.GetState(this.whocontrols).Buttons.Back == ButtonState.Pressed && (previousGamePadState.Buttons.Back == ButtonState.Released && this.gameplaying && !startedLevel && !finishedLevel))
-                flag1 = true;
-            else
-                flag1 = false;
-
-            if (flag1)
             {
                 this.paused = false;
 
@@ -2005,14 +1998,7 @@ namespace Gravity_Well
                 RestartLevel();
             }
 
-            bool flag2;
-
             if (GamePad.GetState(this.whocontrols).Buttons.Start == ButtonState.Pressed && (previousGamePadState.Buttons.Start == ButtonState.Released && this.gameplaying && !finishedLevel && !startedLevel && this.level.player.alive))
-                flag2 = false;
-            else
-                flag2 = true;
-
-            if (!flag2)
             {
                 if (this.paused)
                 {
@@ -2030,14 +2016,7 @@ namespace Gravity_Well
                 }
             }
 
-            bool flag3;
-
             if (GamePad.GetState(this.whocontrols).Buttons.Y == ButtonState.Pressed && (previousGamePadState.Buttons.Y == ButtonState.Released && this.gameplaying && this.paused))
-                flag3 = false;
-            else
-                flag3 = true;
-
-            if (!flag3)
             {
                 level.Dispose();
                 this.gameplaying = false;
@@ -2231,24 +2210,9 @@ namespace Gravity_Well
             // Check if you're at the final level.
             if (this.levelNum == 56)
             {
-                bool flag;
-
-                if (GamePad.GetState(this.whocontrols).Buttons.Start != ButtonState.Pressed || this.previousGamePadState.Buttons.Start != ButtonState.Released)
-                {
-                    if (GamePad.GetState(this.whocontrols).Buttons.A != ButtonState.Pressed || this.previousGamePadState.Buttons.A != ButtonState.Released)
-                    {
-                        if (GamePad.GetState(this.whocontrols).Buttons.Back != ButtonState.Pressed || this.previousGamePadState.Buttons.Back != ButtonState.Released)
-                            flag = false;
-                        else
-                            flag = true;
-                    }
-                    else
-                        flag = true;
-                }
-                else
-                    flag = true;
-
-                if (flag)
+                if (GamePad.GetState(this.whocontrols).Buttons.Start == ButtonState.Pressed && this.previousGamePadState.Buttons.Start == ButtonState.Released
+                    || GamePad.GetState(this.whocontrols).Buttons.A == ButtonState.Pressed && this.previousGamePadState.Buttons.A == ButtonState.Released
+                    || GamePad.GetState(this.whocontrols).Buttons.Back == ButtonState.Pressed && this.previousGamePadState.Buttons.Back == ButtonState.Released)
                 {
                     this.finishedLevel = false;
                     this.levelNum = 1;
@@ -2268,24 +2232,9 @@ namespace Gravity_Well
             }
             else if (Guide.IsTrialMode && (this.levelNum == maxLevel))
             {
-                bool flag1;
-
-                if (GamePad.GetState(this.whocontrols).Buttons.Start != ButtonState.Pressed || this.previousGamePadState.Buttons.Start != ButtonState.Released)
-                {
-                    if (GamePad.GetState(this.whocontrols).Buttons.A != ButtonState.Pressed || this.previousGamePadState.Buttons.A != ButtonState.Released)
-                    {
-                        if (GamePad.GetState(this.whocontrols).Buttons.Back != ButtonState.Pressed || this.previousGamePadState.Buttons.Back != ButtonState.Released)
-                            flag1 = false;
-                        else
-                            flag1 = true;
-                    }
-                    else
-                        flag1 = true;
-                }
-                else
-                    flag1 = true;
-
-                if (flag1)
+                if (GamePad.GetState(this.whocontrols).Buttons.Start == ButtonState.Pressed && this.previousGamePadState.Buttons.Start == ButtonState.Released
+                    || GamePad.GetState(this.whocontrols).Buttons.A == ButtonState.Pressed && this.previousGamePadState.Buttons.A == ButtonState.Released
+                    || GamePad.GetState(this.whocontrols).Buttons.Back == ButtonState.Pressed && this.previousGamePadState.Buttons.Back == ButtonState.Released)
                 {
                     this.finishedLevel = false;
                     this.levelNum--;
@@ -2384,70 +2333,35 @@ namespace Gravity_Well
                 this.startbuttondown = true;
             }
 
-            bool flag1;
-
             if (GamePad.GetState(this.whocontrols).Buttons.Start == ButtonState.Released && this.previousGamePadState.Buttons.Start == ButtonState.Pressed && this.startbuttondown)
-                flag1 = false;
-            else
-                flag1 = true;
-
-            if (!flag1)
             {
                 this.startedLevel = false;
                 this.startbuttondown = false;
                 this.CountRestarts();
             }
-
-            bool flag2;
 
             if (GamePad.GetState(this.whocontrols).Buttons.A == ButtonState.Released && this.previousGamePadState.Buttons.A == ButtonState.Pressed && this.startbuttondown)
-                flag2 = false;
-            else
-                flag2 = true;
-
-            if (!flag2)
             {
                 this.startedLevel = false;
                 this.startbuttondown = false;
                 this.CountRestarts();
             }
-
-            bool flag3;
 
             if (GamePad.GetState(this.whocontrols).Buttons.B == ButtonState.Released && this.previousGamePadState.Buttons.B == ButtonState.Pressed && this.startbuttondown)
-                flag3 = false;
-            else
-                flag3 = true;
-
-            if (!flag3)
             {
                 this.startedLevel = false;
                 this.startbuttondown = false;
                 this.CountRestarts();
             }
-
-            bool flag4;
 
             if (GamePad.GetState(this.whocontrols).Buttons.X == ButtonState.Released && this.previousGamePadState.Buttons.X == ButtonState.Pressed && this.startbuttondown)
-                flag4 = false;
-            else
-                flag4 = true;
-
-            if (!flag4)
             {
                 this.startedLevel = false;
                 this.startbuttondown = false;
                 this.CountRestarts();
             }
 
-            bool flag5;
-
             if (GamePad.GetState(this.whocontrols).Buttons.Y == ButtonState.Released && this.previousGamePadState.Buttons.Y == ButtonState.Pressed && this.startbuttondown)
-                flag5 = false;
-            else
-                flag5 = true;
-
-            if (!flag5)
             {
                 this.startedLevel = false;
                 this.startbuttondown = false;
