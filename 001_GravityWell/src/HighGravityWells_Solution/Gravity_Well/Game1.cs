@@ -380,7 +380,7 @@ namespace Gravity_Well
                     this.spriteBatch.Draw(
                                         this.yellow,
                                         new Rectangle((int)currentline.pos.X - 15, (int)currentline.pos.Y - 15, (int)currentline.length, 15),
-                                        new Rectangle?(),
+                                        null,
                                         Color.WhiteSmoke * currentline.transparency,
                                         currentline.angle,
                                         new Vector2(0, 7.5f),
@@ -391,9 +391,9 @@ namespace Gravity_Well
                 this.spriteBatch.Draw(
                    this.spaceship,
                    this.level.player.playerRect,
-                   new Rectangle?(),
+                   null,
                    Color.White,
-                   (float)(6.2831853071795862 * this.level.player.animationcount / 360.0),
+                   (float)(2 * Math.PI * this.level.player.animationcount / 360.0),
                    new Vector2(15, 15),
                    SpriteEffects.None,
                    0);
@@ -414,7 +414,7 @@ namespace Gravity_Well
                         this.spriteBatch.Draw(
                                            this.asteroidgraphic,
                                            ast.astRect,
-                                           new Rectangle?(),
+                                           null,
                                            Color.White,
                                            ast.currentrotation,
                                            new Vector2(15, 15),
@@ -426,7 +426,7 @@ namespace Gravity_Well
                         this.spriteBatch.Draw(
                                         this.asteroidgraphic,
                                         ast.astRect,
-                                        new Rectangle?(),
+                                        null,
                                         Color.White,
                                         0,
                                         new Vector2(0, 0),
@@ -435,7 +435,7 @@ namespace Gravity_Well
                         this.spriteBatch.Draw(
                                            this.asteroidgraphic,
                                            ast.astRect,
-                                           new Rectangle?(),
+                                           null,
                                            Color.Gray,
                                            0,
                                            new Vector2(0, 0),
@@ -461,7 +461,7 @@ namespace Gravity_Well
 
                 if (well.alive)
                 {
-                    this.spriteBatch.Draw(circle, new Rectangle((int)well.startpos.X - 5, (int)well.startpos.Y - 5, 40, 40), new Rectangle?(), well.wellcolour * 0.3f);
+                    this.spriteBatch.Draw(circle, new Rectangle((int)well.startpos.X - 5, (int)well.startpos.Y - 5, 40, 40), null, well.wellcolour * 0.3f);
                     this.spriteBatch.Draw(well.wellgraphic, well.startpos, well.wellcolour * 0.5f);
                 }
             }
@@ -489,9 +489,9 @@ namespace Gravity_Well
                 this.spriteBatch.Draw(
                                     this.blackholegraphic,
                                     new Rectangle((int)hole.pos.X - 25, (int)hole.pos.Y - 25, 80, 80),
-                                    new Rectangle?(),
+                                    null,
                                     Color.White,
-                                    (float)(6.2831853071795862 * this.level.station.animationcount / 360.0),
+                                    (float)(2 * Math.PI * this.level.station.animationcount / 360.0),
                                     new Vector2(40, 40),
                                     SpriteEffects.None,
                                     0);
@@ -508,9 +508,9 @@ namespace Gravity_Well
                 this.spriteBatch.Draw(
                                     this.whiteholegraphic,
                                     new Rectangle((int)hole.pos.X - 25, (int)hole.pos.Y - 25, 80, 80),
-                                    new Rectangle?(),
+                                    null,
                                     Color.White,
-                                    (float)(6.2831853071795862 * this.level.station.animationcount / -360.0),
+                                    (float)(2 * Math.PI * this.level.station.animationcount / -360.0),
                                     new Vector2(40, 40),
                                     SpriteEffects.None,
                                     0);
@@ -525,9 +525,9 @@ namespace Gravity_Well
             this.spriteBatch.Draw(
                 this.station,
                 this.level.station.drawrect,
-                new Rectangle?(),
+                null,
                 Color.White,
-                (float)(6.2831853071795862 * this.level.station.animationcount / 720.0),
+                (float)(2 * Math.PI * this.level.station.animationcount / 720.0),
                 new Vector2(30, 30),
                 SpriteEffects.None,
                 0);
