@@ -1145,7 +1145,7 @@ namespace Gravity_Well
             {
                 Vector3 vect = level.gravitywell[wellnumb].wellcolour.ToVector3();
                 level.gravitywell[wellnumb].alive = true;
-                this.particles.Add(new Particle(new Vector2(level.gravitywell[wellnumb].startpos.X + 15, level.gravitywell[wellnumb].startpos.Y + 15), new Vector2((float)GetRandomInt(-50, 50) / 25, (float)GetRandomInt(-50, 50) / 25), new Color(vect.X + 0.001f, vect.Y + 0.001f, vect.Z + 0.001f), GetRandomInt(40, 110), lensflare, 0.0f, 0.0f, (float)GetRandomInt(40, 100) / 50f, 0.99f));
+                this.particles.Add(new Particle(new Vector2(level.gravitywell[wellnumb].startpos.X + 15, level.gravitywell[wellnumb].startpos.Y + 15), new Vector2((float)GetRandomInt(-50, 50) / 25, (float)GetRandomInt(-50, 50) / 25), new Color(vect.X + 0.001f, vect.Y + 0.001f, vect.Z + 0.001f), GetRandomInt(40, 110), lensflare, 0.0f, 0.0f, GetRandomInt(40, 100) / 50f, 0.99f));
             }
         }
 
@@ -1631,7 +1631,7 @@ namespace Gravity_Well
                 particle2,
                 0f,
                 0f,
-                (float)GetRandomInt(1, 2) / 1.5f,
+                GetRandomInt(1, 2) / 1.5f,
                 1f));
 
             // White outwards particles.
@@ -1645,7 +1645,7 @@ namespace Gravity_Well
                     whiteholepart,
                     0f,
                     0.1f,
-                    (float)(GetRandomInt(1, 5)) / 5f,
+                    GetRandomInt(1, 5) / 5f,
                     0.9999f));
             }
 
@@ -1658,7 +1658,7 @@ namespace Gravity_Well
                     Color.Orange,
                     60,
                     particle1,
-                    ((float)GetRandomInt(0, 628) / 100f),
+                    GetRandomInt(0, 628) / 100f,
                     0.2f,
                     (float)GetRandomInt(1, 10) / 10,
                     0.999f));
@@ -1673,7 +1673,7 @@ namespace Gravity_Well
                     Color.Gray,
                     150,
                     cloud1,
-                    ((float)GetRandomInt(0, 628) / 100f),
+                    GetRandomInt(0, 628) / 100f,
                     0.3f,
                     (float)GetRandomInt(5, 10) / 10,
                     0.995f));
@@ -1866,7 +1866,7 @@ namespace Gravity_Well
 
             this.particles.Add(new Particle(
                 level.player.pos - level.player.speed,
-                new Vector2((float)GetRandomInt(-50, 50) / 50f, (float)GetRandomInt(-50, 50) / 50),
+                new Vector2(GetRandomInt(-50, 50) / 50f, (float)GetRandomInt(-50, 50) / 50),
                 new Color(GetRandomInt(100, 200), GetRandomInt(100, 200), GetRandomInt(100, 200)),
                 GetRandomInt(20, 120),
                 lensflare,
@@ -1938,44 +1938,44 @@ namespace Gravity_Well
         {
             this.particles.Add(new Particle(
                             new Vector2(ffield.rect.Center.X, ffield.rect.Top),
-                            new Vector2((float)GetRandomInt(-50, 50) / 50f, (float)GetRandomInt(-50, 50) / 50),
+                            new Vector2(GetRandomInt(-50, 50) / 50f, (float)GetRandomInt(-50, 50) / 50),
                             Color.Red,
                             GetRandomInt(20, 60),
                             beam,
-                            (float)GetRandomInt(0, 624) / 100f,
+                            GetRandomInt(0, 624) / 100f,
                             0,
                             0.5f,
                             0.99f));
 
             this.particles.Add(new Particle(
                             new Vector2(ffield.rect.Center.X, ffield.rect.Bottom),
-                            new Vector2((float)GetRandomInt(-50, 50) / 50f, (float)GetRandomInt(-50, 50) / 50),
+                            new Vector2(GetRandomInt(-50, 50) / 50f, (float)GetRandomInt(-50, 50) / 50),
                             Color.Red,
                             GetRandomInt(20, 60),
                             beam,
-                            (float)GetRandomInt(0, 624) / 100f,
+                            GetRandomInt(0, 624) / 100f,
                             0,
                             0.5f,
                             0.99f));
 
             this.particles.Add(new Particle(
                             new Vector2(ffield.rect.Right, ffield.rect.Center.Y),
-                            new Vector2((float)GetRandomInt(-50, 50) / 50f, (float)GetRandomInt(-50, 50) / 50),
+                            new Vector2(GetRandomInt(-50, 50) / 50f, (float)GetRandomInt(-50, 50) / 50),
                             Color.Red,
                             GetRandomInt(20, 60),
                             beam,
-                            (float)GetRandomInt(0, 624) / 100f,
+                            GetRandomInt(0, 624) / 100f,
                             0,
                             0.5f,
                             0.99f));
 
             this.particles.Add(new Particle(
                             new Vector2(ffield.rect.Left, ffield.rect.Center.Y),
-                            new Vector2((float)GetRandomInt(-50, 50) / 50f, (float)GetRandomInt(-50, 50) / 50),
+                            new Vector2(GetRandomInt(-50, 50) / 50f, (float)GetRandomInt(-50, 50) / 50),
                             Color.Red,
                             GetRandomInt(20, 60),
                             beam,
-                            (float)GetRandomInt(0, 624) / 100f,
+                            GetRandomInt(0, 624) / 100f,
                             0,
                             0.5f,
                             0.99f));
@@ -2101,9 +2101,9 @@ namespace Gravity_Well
                         Color.White,
                         GetRandomInt(25, 40),
                         whiteholepart,
-                        ((float)GetRandomInt(0, 628) / 100f),
+                        GetRandomInt(0, 628) / 100f,
                         0.0f,
-                        (float)(GetRandomInt(5, 10)) / 10f,
+                        GetRandomInt(5, 10) / 10f,
                         1f));
                 }
             }
@@ -2119,9 +2119,9 @@ namespace Gravity_Well
                         Color.White,
                         GetRandomInt(25, 40),
                         whiteholepart,
-                        ((float)GetRandomInt(0, 628) / 100f),
+                        GetRandomInt(0, 628) / 100f,
                         0.0f,
-                        (float)(GetRandomInt(5, 10)) / 10f,
+                        GetRandomInt(5, 10) / 10f,
                         0.9f));
             }
         }
@@ -2618,13 +2618,13 @@ namespace Gravity_Well
                 {
                     this.menuParticles.Add(new Particle(
                         new Vector2(190, 200),
-                        new Vector2((float)GetRandomInt(-100, 100) / 500f, (float)GetRandomInt(-100, 100) / 200),
+                        new Vector2(GetRandomInt(-100, 100) / 500f, (float)GetRandomInt(-100, 100) / 200),
                         Color.White,
                         GetRandomInt(5, 20),
                         beam,
-                        ((float)GetRandomInt(0, 624) / 100f),
+                        GetRandomInt(0, 624) / 100f,
                         0.0f,
-                        (float)(GetRandomInt(1, 3)) / 50f,
+                        GetRandomInt(1, 3) / 50f,
                         0.9f));
                 }
 
@@ -2632,13 +2632,13 @@ namespace Gravity_Well
                 {
                     this.menuParticles.Add(new Particle(
                         new Vector2(190, 200),
-                        new Vector2((float)GetRandomInt(-100, 100) / 500f, (float)GetRandomInt(-100, 100) / 200),
+                        new Vector2(GetRandomInt(-100, 100) / 500f, (float)GetRandomInt(-100, 100) / 200),
                         new Color(GetRandomInt(100, 200), GetRandomInt(100, 200), GetRandomInt(100, 200)),
                         GetRandomInt(5, 20),
                         beam,
-                        ((float)GetRandomInt(0, 624) / 100f),
+                        GetRandomInt(0, 624) / 100f,
                         0.1f,
-                        (float)(GetRandomInt(1, 5)) / 40f,
+                        GetRandomInt(1, 5) / 40f,
                         0.99f));
                 }
             }
@@ -2649,13 +2649,13 @@ namespace Gravity_Well
                 {
                     this.menuParticles.Add(new Particle(
                         new Vector2(250, 300),
-                        new Vector2((float)GetRandomInt(-100, 100) / 500f, (float)GetRandomInt(-100, 100) / 200),
+                        new Vector2(GetRandomInt(-100, 100) / 500f, (float)GetRandomInt(-100, 100) / 200),
                         Color.White,
                         GetRandomInt(5, 20),
                         beam,
-                        ((float)GetRandomInt(0, 624) / 100f),
+                        GetRandomInt(0, 624) / 100f,
                         0.0f,
-                        (float)(GetRandomInt(1, 3)) / 50f,
+                        GetRandomInt(1, 3) / 50f,
                         0.9f));
                 }
 
@@ -2663,13 +2663,13 @@ namespace Gravity_Well
                 {
                     this.menuParticles.Add(new Particle(
                         new Vector2(250, 300),
-                        new Vector2((float)GetRandomInt(-100, 100) / 500f, (float)GetRandomInt(-100, 100) / 200),
+                        new Vector2(GetRandomInt(-100, 100) / 500f, (float)GetRandomInt(-100, 100) / 200),
                         new Color(GetRandomInt(100, 200), GetRandomInt(100, 200), GetRandomInt(100, 200)),
                         GetRandomInt(5, 20),
                         beam,
-                        ((float)GetRandomInt(0, 624) / 100f),
+                        GetRandomInt(0, 624) / 100f,
                         0.1f,
-                        (float)(GetRandomInt(1, 5)) / 40f,
+                        GetRandomInt(1, 5) / 40f,
                         0.99f));
                 }
             }
@@ -2680,13 +2680,13 @@ namespace Gravity_Well
                 {
                     this.menuParticles.Add(new Particle(
                         new Vector2(680, 500),
-                        new Vector2((float)GetRandomInt(-100, 100) / 500f, (float)GetRandomInt(-100, 100) / 200),
+                        new Vector2(GetRandomInt(-100, 100) / 500f, (float)GetRandomInt(-100, 100) / 200),
                         Color.White,
                         GetRandomInt(5, 20),
                         beam,
-                        ((float)GetRandomInt(0, 624) / 100f),
+                        GetRandomInt(0, 624) / 100f,
                         0.0f,
-                        (float)(GetRandomInt(1, 3)) / 50f,
+                        GetRandomInt(1, 3) / 50f,
                         0.9f));
                 }
 
@@ -2694,13 +2694,13 @@ namespace Gravity_Well
                 {
                     this.menuParticles.Add(new Particle(
                         new Vector2(680, 500),
-                        new Vector2((float)GetRandomInt(-100, 100) / 500f, (float)GetRandomInt(-100, 100) / 200),
+                        new Vector2(GetRandomInt(-100, 100) / 500f, (float)GetRandomInt(-100, 100) / 200),
                         new Color(GetRandomInt(100, 200), GetRandomInt(100, 200), GetRandomInt(100, 200)),
                         GetRandomInt(5, 20),
                         beam,
-                        ((float)GetRandomInt(0, 624) / 100f),
+                        GetRandomInt(0, 624) / 100f,
                         0.1f,
-                        (float)(GetRandomInt(1, 5)) / 40f,
+                        GetRandomInt(1, 5) / 40f,
                         0.99f));
                 }
             }
@@ -2711,13 +2711,13 @@ namespace Gravity_Well
                 {
                     this.menuParticles.Add(new Particle(
                         new Vector2(800, 260),
-                        new Vector2((float)GetRandomInt(-100, 100) / 500f, (float)GetRandomInt(-100, 100) / 200),
+                        new Vector2(GetRandomInt(-100, 100) / 500f, (float)GetRandomInt(-100, 100) / 200),
                         Color.White,
                         GetRandomInt(5, 20),
                         beam,
-                        ((float)GetRandomInt(0, 624) / 100f),
+                        GetRandomInt(0, 624) / 100f,
                         0.0f,
-                        (float)(GetRandomInt(1, 3)) / 50f,
+                        GetRandomInt(1, 3) / 50f,
                         0.9f));
                 }
 
@@ -2725,13 +2725,13 @@ namespace Gravity_Well
                 {
                     this.menuParticles.Add(new Particle(
                         new Vector2(800, 260),
-                        new Vector2((float)GetRandomInt(-100, 100) / 500f, (float)GetRandomInt(-100, 100) / 200),
+                        new Vector2(GetRandomInt(-100, 100) / 500f, (float)GetRandomInt(-100, 100) / 200),
                         new Color(GetRandomInt(100, 200), GetRandomInt(100, 200), GetRandomInt(100, 200)),
                         GetRandomInt(5, 20),
                         beam,
-                        ((float)GetRandomInt(0, 624) / 100f),
+                        GetRandomInt(0, 624) / 100f,
                         0.1f,
-                        (float)(GetRandomInt(1, 5)) / 40f,
+                        GetRandomInt(1, 5) / 40f,
                         0.99f));
                 }
             }
@@ -2742,26 +2742,26 @@ namespace Gravity_Well
                 {
                     this.menuParticles.Add(new Particle(
                         new Vector2(550, 560),
-                        new Vector2((float)GetRandomInt(-100, 100) / 500f, (float)GetRandomInt(-100, 100) / 200),
+                        new Vector2(GetRandomInt(-100, 100) / 500f, (float)GetRandomInt(-100, 100) / 200),
                         Color.White,
                         GetRandomInt(5, 20),
                         beam,
-                        ((float)GetRandomInt(0, 624) / 100f),
+                        GetRandomInt(0, 624) / 100f,
                         0.0f,
-                        (float)(GetRandomInt(1, 3)) / 50f,
+                        GetRandomInt(1, 3) / 50f,
                         0.9f));
                 }
                 if (this.global.score[4] == 0)
                 {
                     this.menuParticles.Add(new Particle(
                         new Vector2(550, 560),
-                        new Vector2((float)GetRandomInt(-100, 100) / 500f, (float)GetRandomInt(-100, 100) / 200),
+                        new Vector2(GetRandomInt(-100, 100) / 500f, (float)GetRandomInt(-100, 100) / 200),
                         new Color(GetRandomInt(100, 200), GetRandomInt(100, 200), GetRandomInt(100, 200)),
                         GetRandomInt(5, 20),
                         beam,
-                        ((float)GetRandomInt(0, 624) / 100f),
+                        GetRandomInt(0, 624) / 100f,
                         0.1f,
-                        (float)(GetRandomInt(1, 5)) / 40f,
+                        GetRandomInt(1, 5) / 40f,
                         0.99f));
                 }
             }
@@ -2772,13 +2772,13 @@ namespace Gravity_Well
                 {
                     this.menuParticles.Add(new Particle(
                         new Vector2(1000, 150),
-                        new Vector2((float)GetRandomInt(-100, 100) / 500f, (float)GetRandomInt(-100, 100) / 200),
+                        new Vector2(GetRandomInt(-100, 100) / 500f, (float)GetRandomInt(-100, 100) / 200),
                         Color.White,
                         GetRandomInt(5, 20),
                         beam,
-                        ((float)GetRandomInt(0, 624) / 100f),
+                        GetRandomInt(0, 624) / 100f,
                         0.0f,
-                        (float)(GetRandomInt(1, 3)) / 50f,
+                        GetRandomInt(1, 3) / 50f,
                         0.9f));
                 }
 
@@ -2786,13 +2786,13 @@ namespace Gravity_Well
                 {
                     this.menuParticles.Add(new Particle(
                         new Vector2(1000, 150),
-                        new Vector2((float)GetRandomInt(-100, 100) / 500f, (float)GetRandomInt(-100, 100) / 200),
+                        new Vector2(GetRandomInt(-100, 100) / 500f, (float)GetRandomInt(-100, 100) / 200),
                         new Color(GetRandomInt(100, 200), GetRandomInt(100, 200), GetRandomInt(100, 200)),
                         GetRandomInt(5, 20),
                         beam,
-                        ((float)GetRandomInt(0, 624) / 100f),
+                        GetRandomInt(0, 624) / 100f,
                         0.1f,
-                        (float)(GetRandomInt(1, 5)) / 40f,
+                        GetRandomInt(1, 5) / 40f,
                         0.99f));
                 }
             }
