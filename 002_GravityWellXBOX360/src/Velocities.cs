@@ -63,7 +63,7 @@ namespace Gravity_Well
             }
         }
 
-        public static Vector2 VelocityA(Asteroid ship, Wells well)
+        public static Vector2 VelocityA(Asteroid asteroid, Wells well)
         {
             if (well.alive == false)
             {
@@ -76,11 +76,11 @@ namespace Gravity_Well
                 double a = 1.004;
                 double b = -100;
 
-                float dx = well.startpos.X - ship.pos.X;
-                float dy = well.startpos.Y - ship.pos.Y;
+                float dx = well.startpos.X - asteroid.pos.X;
+                float dy = well.startpos.Y - asteroid.pos.Y;
 
-                float d = (well.startpos.X - ship.pos.X) * (well.startpos.X - ship.pos.X) +
-                    (well.startpos.Y - ship.pos.Y) * (well.startpos.Y - ship.pos.Y);
+                float d = (well.startpos.X - asteroid.pos.X) * (well.startpos.X - asteroid.pos.X) +
+                    (well.startpos.Y - asteroid.pos.Y) * (well.startpos.Y - asteroid.pos.Y);
 
                 double c = d;
                 double f = Math.Sqrt(c);
@@ -156,18 +156,18 @@ namespace Gravity_Well
             return (new Vector2(vx, vy));
         }
 
-        public static Vector2 VelocityC(Asteroid ship, BlackHole well)
+        public static Vector2 VelocityC(Asteroid asteroid, BlackHole well)
         {
             float Maxvel = 1;
 
             double a = 1.0;
             double b = 0;
 
-            float dx = well.pos.X - 25 - (ship.pos.X + 15);
-            float dy = well.pos.Y - 25 - (ship.pos.Y + 15);
+            float dx = well.pos.X - 25 - (asteroid.pos.X + 15);
+            float dy = well.pos.Y - 25 - (asteroid.pos.Y + 15);
 
-            float d = (well.pos.X - 25 - (ship.pos.X + 15)) * (well.pos.X - 25 - (ship.pos.X + 15)) +
-                (well.pos.Y - 25 - (ship.pos.Y + 15)) * (well.pos.Y - 25 - (ship.pos.Y + 15));
+            float d = (well.pos.X - 25 - (asteroid.pos.X + 15)) * (well.pos.X - 25 - (asteroid.pos.X + 15)) +
+                (well.pos.Y - 25 - (asteroid.pos.Y + 15)) * (well.pos.Y - 25 - (asteroid.pos.Y + 15));
 
             double c = d;
             double f = Math.Sqrt(c);
@@ -201,18 +201,18 @@ namespace Gravity_Well
             return (new Vector2(vx, vy));
         }
 
-        public static Vector2 VelocityD(Asteroid ship, WhiteHole well)
+        public static Vector2 VelocityD(Asteroid asteroid, WhiteHole well)
         {
             float Maxvel = 1;
 
             double a = 1.003;
             double b = 0;
 
-            float dx = well.pos.X - ship.pos.X;
-            float dy = well.pos.Y - ship.pos.Y;
+            float dx = well.pos.X - asteroid.pos.X;
+            float dy = well.pos.Y - asteroid.pos.Y;
 
-            float d = (well.pos.X - ship.pos.X) * (well.pos.X - ship.pos.X) +
-                (well.pos.Y - ship.pos.Y) * (well.pos.Y - ship.pos.Y);
+            float d = (well.pos.X - asteroid.pos.X) * (well.pos.X - asteroid.pos.X) +
+                (well.pos.Y - asteroid.pos.Y) * (well.pos.Y - asteroid.pos.Y);
 
             double c = d;
             double f = Math.Sqrt(c);

@@ -1264,90 +1264,90 @@ namespace Gravity_Well
         }
 
         /// <summary>
-        /// Function that works out how fast the ship should rebound off the asteroids
+        /// Function that works out how fast the asteroid should rebound off the force fields
         /// in the x axis.
         /// </summary>
         /// <param name="forcefield">Specific forcefield</param>
-        /// <param name="ship">Specific asteroid</param>
-        public Vector2 ReboundXAst(Forcefields forcefield, Asteroid ship)
+        /// <param name="asteroid">Specific asteroid</param>
+        public Vector2 ReboundXAst(Forcefields forcefield, Asteroid asteroid)
         {
-            if (!CheckCollisionAst(forcefield, ship))
+            if (!CheckCollisionAst(forcefield, asteroid))
                 return (new Vector2(0));
 
-            if (ship.speed.Y == 0)
-                return (new Vector2(ship.speed.X * -2.5f, 0));
+            if (asteroid.speed.Y == 0)
+                return (new Vector2(asteroid.speed.X * -2.5f, 0));
 
-            if (ship.speed.X > 0 && ship.speed.Y > 0)
+            if (asteroid.speed.X > 0 && asteroid.speed.Y > 0)
             {
-                if (this.AstFromTopLeft(ship, forcefield))
+                if (this.AstFromTopLeft(asteroid, forcefield))
                 {
-                    return (new Vector2(ship.speed.X * -2.5f, 0));
+                    return (new Vector2(asteroid.speed.X * -2.5f, 0));
                 }
             }
-            else if (ship.speed.X < 0 && ship.speed.Y > 0)
+            else if (asteroid.speed.X < 0 && asteroid.speed.Y > 0)
             {
-                if (AstFromTopRight(ship, forcefield))
+                if (AstFromTopRight(asteroid, forcefield))
                 {
-                    return (new Vector2(ship.speed.X * -2.5f, 0));
+                    return (new Vector2(asteroid.speed.X * -2.5f, 0));
                 }
             }
-            else if (ship.speed.X > 0 && ship.speed.Y < 0)
+            else if (asteroid.speed.X > 0 && asteroid.speed.Y < 0)
             {
-                if (AstFromBottomLeft(ship, forcefield))
+                if (AstFromBottomLeft(asteroid, forcefield))
                 {
-                    return (new Vector2(ship.speed.X * -2.5f, 0));
+                    return (new Vector2(asteroid.speed.X * -2.5f, 0));
                 }
             }
-            else if (ship.speed.X < 0 && ship.speed.Y < 0)
+            else if (asteroid.speed.X < 0 && asteroid.speed.Y < 0)
             {
-                if (AstFromBottomRight(ship, forcefield))
+                if (AstFromBottomRight(asteroid, forcefield))
                 {
-                    return (new Vector2(ship.speed.X * -2.5f, 0));
+                    return (new Vector2(asteroid.speed.X * -2.5f, 0));
                 }
             }
             return (new Vector2(0));
         }
 
         /// <summary>
-        /// Function that works out how fast the ship should rebound off the asteroids
+        /// Function that works out how fast the asteroid should rebound off the force fields
         /// in the y axis.
         /// </summary>
         /// <param name="forcefield">Specific forcefield</param>
-        /// <param name="ship">Specific asteroid</param>
-        public Vector2 ReboundYAst(Forcefields forcefield, Asteroid ship)
+        /// <param name="asteroid">Specific asteroid</param>
+        public Vector2 ReboundYAst(Forcefields forcefield, Asteroid asteroid)
         {
-            if (!CheckCollisionAst(forcefield, ship))
+            if (!CheckCollisionAst(forcefield, asteroid))
                 return (new Vector2(0));
 
-            if (ship.speed.X == 0)
-                return (new Vector2(0, ship.speed.Y * -2.5f));
+            if (asteroid.speed.X == 0)
+                return (new Vector2(0, asteroid.speed.Y * -2.5f));
 
-            if (ship.speed.X > 0 && ship.speed.Y > 0)
+            if (asteroid.speed.X > 0 && asteroid.speed.Y > 0)
             {
-                if (!this.AstFromTopLeft(ship, forcefield))
+                if (!this.AstFromTopLeft(asteroid, forcefield))
                 {
-                    return (new Vector2(0, ship.speed.Y * -2.5f));
+                    return (new Vector2(0, asteroid.speed.Y * -2.5f));
                 }
             }
-            else if (ship.speed.X < 0 && ship.speed.Y > 0)
+            else if (asteroid.speed.X < 0 && asteroid.speed.Y > 0)
             {
-                if (!AstFromTopRight(ship, forcefield))
+                if (!AstFromTopRight(asteroid, forcefield))
                 {
-                    return (new Vector2(0, ship.speed.Y * -2.5f));
+                    return (new Vector2(0, asteroid.speed.Y * -2.5f));
                 }
             }
-            else if (ship.speed.X > 0 && ship.speed.Y < 0)
+            else if (asteroid.speed.X > 0 && asteroid.speed.Y < 0)
             {
-                if (!AstFromBottomLeft(ship, forcefield))
+                if (!AstFromBottomLeft(asteroid, forcefield))
                 {
-                    return (new Vector2(0, ship.speed.Y * -2.5f));
+                    return (new Vector2(0, asteroid.speed.Y * -2.5f));
                 }
             }
-            else if (ship.speed.X < 0 && ship.speed.Y < 0)
+            else if (asteroid.speed.X < 0 && asteroid.speed.Y < 0)
             {
-                if (!AstFromBottomRight(ship, forcefield))
+                if (!AstFromBottomRight(asteroid, forcefield))
                 {
-                    return (new Vector2(0, ship.speed.Y * -2.5f));
+                    return (new Vector2(0, asteroid.speed.Y * -2.5f));
                 }
             }
             return (new Vector2(0));
@@ -1436,14 +1436,14 @@ namespace Gravity_Well
         /// <summary>
         /// Function checks whether the asteroid hits the forcefield from the bottom right.
         /// </summary>
-        public static bool AstFromBottomRight(Asteroid ship, Forcefields ffield)
+        public static bool AstFromBottomRight(Asteroid asteroid, Forcefields ffield)
         {
-            if (ship.astRect.Left == ffield.rect.Right)
+            if (asteroid.astRect.Left == ffield.rect.Right)
                 return true;
 
             // Compare angles.
-            float angle1 = Math.Abs((float)(ship.astRect.Top - ffield.rect.Bottom) / (ship.astRect.Left - ffield.rect.Right));
-            float angle2 = Math.Abs(ship.speed.Y / ship.speed.X);
+            float angle1 = Math.Abs((float)(asteroid.astRect.Top - ffield.rect.Bottom) / (asteroid.astRect.Left - ffield.rect.Right));
+            float angle2 = Math.Abs(asteroid.speed.Y / asteroid.speed.X);
 
             if ((angle1 > angle2))
                 return true;
@@ -1456,14 +1456,14 @@ namespace Gravity_Well
         /// <summary>
         /// Function checks whether the asteroid hits the forcefield from the bottom left.
         /// </summary>
-        public static bool AstFromBottomLeft(Asteroid ship, Forcefields ffield)
+        public static bool AstFromBottomLeft(Asteroid asteroid, Forcefields ffield)
         {
-            if (ship.astRect.Right == ffield.rect.Left)
+            if (asteroid.astRect.Right == ffield.rect.Left)
                 return true;
 
             // Compare angles.
-            float angle1 = Math.Abs((float)(ship.astRect.Top - ffield.rect.Bottom) / (ship.astRect.Right - ffield.rect.Left));
-            float angle2 = Math.Abs(ship.speed.Y / ship.speed.X);
+            float angle1 = Math.Abs((float)(asteroid.astRect.Top - ffield.rect.Bottom) / (asteroid.astRect.Right - ffield.rect.Left));
+            float angle2 = Math.Abs(asteroid.speed.Y / asteroid.speed.X);
 
             if ((angle1 > angle2))
                 return true;
@@ -1476,14 +1476,14 @@ namespace Gravity_Well
         /// <summary>
         /// Function checks whether the asteroid hits the forcefield from the top right.
         /// </summary>
-        public static bool AstFromTopRight(Asteroid ship, Forcefields ffield)
+        public static bool AstFromTopRight(Asteroid asteroid, Forcefields ffield)
         {
-            if (ship.astRect.Left == ffield.rect.Right)
+            if (asteroid.astRect.Left == ffield.rect.Right)
                 return true;
 
             // Compare angles.
-            float angle1 = Math.Abs((float)(ship.astRect.Bottom - ffield.rect.Top) / (ship.astRect.Left - ffield.rect.Right));
-            float angle2 = Math.Abs(ship.speed.Y / ship.speed.X);
+            float angle1 = Math.Abs((float)(asteroid.astRect.Bottom - ffield.rect.Top) / (asteroid.astRect.Left - ffield.rect.Right));
+            float angle2 = Math.Abs(asteroid.speed.Y / asteroid.speed.X);
 
             if ((angle1 > angle2))
                 return true;
@@ -1496,14 +1496,14 @@ namespace Gravity_Well
         /// <summary>
         /// Function checks whether the asteroid hits the forcefield from the top left.
         /// </summary>
-        private bool AstFromTopLeft(Asteroid ship, Forcefields ffield)
+        private bool AstFromTopLeft(Asteroid asteroid, Forcefields ffield)
         {
-            if (ship.astRect.Right == ffield.rect.Left)
+            if (asteroid.astRect.Right == ffield.rect.Left)
                 return true;
 
             // Compare angles.
-            float angle1 = Math.Abs((float)(ship.astRect.Bottom - ffield.rect.Top) / (ship.astRect.Right - ffield.rect.Left));
-            float angle2 = Math.Abs(ship.speed.Y / ship.speed.X);
+            float angle1 = Math.Abs((float)(asteroid.astRect.Bottom - ffield.rect.Top) / (asteroid.astRect.Right - ffield.rect.Left));
+            float angle2 = Math.Abs(asteroid.speed.Y / asteroid.speed.X);
 
             if ((angle1 > angle2))
                 return true;
@@ -1541,53 +1541,53 @@ namespace Gravity_Well
         /// </summary>
         public void UpdateAsteroids()
         {
-            foreach (Asteroid asteroids in level.asteroids)
+            foreach (Asteroid asteroid in level.asteroids)
             {
-                if (asteroids.alive)
+                if (asteroid.alive)
                 {
-                    if (!asteroids.heavy)
+                    if (!asteroid.heavy)
                     {
                         foreach (Wells well in level.gravitywell)
                         {
-                            asteroids.speed += Velocities.VelocityA(asteroids, well);
+                            asteroid.speed += Velocities.VelocityA(asteroid, well);
                         }
 
                         foreach (BlackHole hole in level.blackHoles)
                         {
-                            asteroids.speed += Velocities.VelocityC(asteroids, hole);
+                            asteroid.speed += Velocities.VelocityC(asteroid, hole);
                         }
 
                         foreach (WhiteHole whitehole in level.whiteHoles)
                         {
-                            asteroids.speed += Velocities.VelocityD(asteroids, whitehole);
+                            asteroid.speed += Velocities.VelocityD(asteroid, whitehole);
                         }
 
                         // Check for maximum asteroid speed.
-                        if (asteroids.speed.X > level.maxASpeed)
-                        { asteroids.speed.X = level.maxASpeed; }
+                        if (asteroid.speed.X > level.maxASpeed)
+                        { asteroid.speed.X = level.maxASpeed; }
 
-                        if (asteroids.speed.X < -1 * level.maxASpeed)
-                        { asteroids.speed.X = -1 * level.maxASpeed; }
+                        if (asteroid.speed.X < -1 * level.maxASpeed)
+                        { asteroid.speed.X = -1 * level.maxASpeed; }
 
-                        if (asteroids.speed.Y > level.maxASpeed)
-                        { asteroids.speed.Y = level.maxASpeed; }
+                        if (asteroid.speed.Y > level.maxASpeed)
+                        { asteroid.speed.Y = level.maxASpeed; }
 
-                        if (asteroids.speed.Y < -1 * level.maxASpeed)
-                        { asteroids.speed.Y = -1 * level.maxASpeed; }
+                        if (asteroid.speed.Y < -1 * level.maxASpeed)
+                        { asteroid.speed.Y = -1 * level.maxASpeed; }
 
                         // Moves the asteroid.
-                        asteroids.pos += asteroids.speed;
-                        MoveRectangle(asteroids);
-                        asteroids.currentrotation += asteroids.rotation;
+                        asteroid.pos += asteroid.speed;
+                        MoveRectangle(asteroid);
+                        asteroid.currentrotation += asteroid.rotation;
 
                         // Trail behind asteroid.
                         this.particles.Add(new Particle(
-                            asteroids.pos,
+                            asteroid.pos,
                             new Vector2(0, 0),
                             Color.OrangeRed,
                             20,
                             lensflare,
-                            asteroids.rotation,
+                            asteroid.rotation,
                             0f,
                             0.6f,
                             0.9f));
@@ -1595,7 +1595,7 @@ namespace Gravity_Well
 
                     // If asteroid hits the ship, the ship dies.
                     if (!finishedLevel)
-                        CheckPlayerAstCollision(asteroids);
+                        CheckPlayerAstCollision(asteroid);
                 }
             }
         }
