@@ -34,8 +34,7 @@ namespace Gravity_Well
                 float d = (well.rect.Center.X - ship.pos.X) * (well.rect.Center.X - ship.pos.X) +
                     (well.rect.Center.Y - ship.pos.Y) * (well.rect.Center.Y - ship.pos.Y);
 
-                double c = d;
-                double f = Math.Sqrt(c);
+                double f = Math.Sqrt(d);
                 float f1 = (float)f;
                 double g = Math.Pow(a, f + b);
                 float h = (float)g;
@@ -82,8 +81,7 @@ namespace Gravity_Well
                 float d = (well.startpos.X - asteroid.pos.X) * (well.startpos.X - asteroid.pos.X) +
                     (well.startpos.Y - asteroid.pos.Y) * (well.startpos.Y - asteroid.pos.Y);
 
-                double c = d;
-                double f = Math.Sqrt(c);
+                double f = Math.Sqrt(d);
                 float f1 = (float)f;
                 double g = Math.Pow(a, f + b);
                 float h = (float)g;
@@ -124,8 +122,7 @@ namespace Gravity_Well
             float d = (well.pos.X - 25 - ship.pos.X) * (well.pos.X - 25 - ship.pos.X) +
                 (well.pos.Y - 25 - ship.pos.Y) * (well.pos.Y - 25 - ship.pos.Y);
 
-            double c = d;
-            double f = Math.Sqrt(c);
+            double f = Math.Sqrt(d);
             if(f>200)
             {
                 return (new Vector2(0, 0));
@@ -169,8 +166,7 @@ namespace Gravity_Well
             float d = (well.pos.X - 25 - (asteroid.pos.X + 15)) * (well.pos.X - 25 - (asteroid.pos.X + 15)) +
                 (well.pos.Y - 25 - (asteroid.pos.Y + 15)) * (well.pos.Y - 25 - (asteroid.pos.Y + 15));
 
-            double c = d;
-            double f = Math.Sqrt(c);
+            double f = Math.Sqrt(d);
             float f1 = (float)f;
             if (f > 200)
             {
@@ -214,8 +210,7 @@ namespace Gravity_Well
             float d = (well.pos.X - asteroid.pos.X) * (well.pos.X - asteroid.pos.X) +
                 (well.pos.Y - asteroid.pos.Y) * (well.pos.Y - asteroid.pos.Y);
 
-            double c = d;
-            double f = Math.Sqrt(c);
+            double f = Math.Sqrt(d);
             float f1 = (float)f;
             if (f > 200)
             {
@@ -259,8 +254,7 @@ namespace Gravity_Well
             float d = (well.pos.X - ship.pos.X) * (well.pos.X - ship.pos.X) +
                 (well.pos.Y - ship.pos.Y) * (well.pos.Y - ship.pos.Y);
 
-            double c = d;
-            double f = Math.Sqrt(c);
+            double f = Math.Sqrt(d);
             if (f > 200)
             {
                 return (new Vector2(0, 0));
