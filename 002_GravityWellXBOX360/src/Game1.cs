@@ -237,10 +237,10 @@ namespace Gravity_Well
                 {
                     using (StreamWriter writer = new StreamWriter(stream))
                     {                        
-                        writer.WriteLine((int)highestLevel);
-                        writer.WriteLine((bool)!difficult);
-                        writer.WriteLine((bool)musicOn);
-                        writer.WriteLine((bool)seOn);
+                        writer.WriteLine(highestLevel);
+                        writer.WriteLine(!difficult);
+                        writer.WriteLine(musicOn);
+                        writer.WriteLine(seOn);
                     }
                });               
             }

@@ -67,11 +67,9 @@ namespace Gravity_Well
         //Creates a speed-positional indicator for the ship
         public void UpdateLines()
         {
-            float xMove = this.playerRect.Center.X - this.oldplayerRect.Center.X;
-            float yMove = this.playerRect.Center.Y - this.oldplayerRect.Center.Y;
             float distance = (float)Math.Sqrt(speed.X * speed.X + speed.Y * speed.Y);
             double newAngle = Math.Atan2(speed.Y, speed.X);
-            lines[linetype] = new Line(linetype, new Vector2((float)this.oldplayerRect.Center.X, (float)this.oldplayerRect.Center.Y), distance + 1, (float)newAngle);
+            lines[linetype] = new Line(linetype, new Vector2(this.oldplayerRect.Center.X, this.oldplayerRect.Center.Y), distance + 1, (float)newAngle);
             linetype++;
             if (linetype == 60)
             {
