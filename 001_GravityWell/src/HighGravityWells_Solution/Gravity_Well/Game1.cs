@@ -216,11 +216,6 @@ namespace Gravity_Well
         private string[] LevelNames;
 
         /// <summary>
-        /// Temporary speed vector used in interaction with forcefields.
-        /// </summary>
-        private Vector2 tempSpeed;
-
-        /// <summary>
         /// An instance of the random number generator.
         /// </summary>
         private static Random random = new Random();
@@ -1874,8 +1869,6 @@ namespace Gravity_Well
                 0.0f,
                 (float)GetRandomInt(1, 100) / 100,
                 0.99f));
-
-            this.tempSpeed = new Vector2(0);
 
             // Check whether ship has hit a forcefield
             foreach (Forcefields ffield in level.forceFields)
