@@ -469,7 +469,7 @@ namespace Gravity_Well
         {
             foreach (Forcefields ffield in level.forceFields)
             {
-                this.spriteBatch.Draw(this.glint, ffield.rect, new Rectangle(level.glintrect[level.glintcount].X, level.glintrect[level.glintcount].Y, level.glintrect[level.glintcount].Width, level.glintrect[level.glintcount].Height), new Color(255, ffield.colornumb, ffield.colornumb));
+                this.spriteBatch.Draw(this.glint, ffield.rect, level.glintrect[level.glintcount], new Color(255, ffield.colornumb, ffield.colornumb));
                 this.spriteBatch.Draw(this.ffieldgraphic, ffield.rect, new Color(255, ffield.colornumb, ffield.colornumb));
             }
         }
