@@ -21,9 +21,9 @@ namespace Gravity_Well
 
         public bool musicOn = true;//whether music is on and off
         public bool seOn = true;//switches sound effects on and off
-        public bool brightness = false;//switches between colour and darker during menu mode
+        public bool brightnessChosen = false;//whether the player has chosen the brightness
 
-        public float brightfloat=0.4f;//percentage to reduce the brightness by
+        public float brightfloat=0.4f;//brightness of the backdrop, from 0 (black) to 1
 
         public static EasyStorage.IAsyncSaveDevice SaveDevice;//identifies the storage device
 

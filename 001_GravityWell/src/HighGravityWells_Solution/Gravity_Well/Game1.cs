@@ -857,7 +857,7 @@ namespace Gravity_Well
                                     this.global.score[i] = Int32.Parse(reader.ReadLine());
                                 }
 
-                                this.global.brightness = bool.Parse(reader.ReadLine());
+                                this.global.brightnessChosen = bool.Parse(reader.ReadLine());
                                 this.global.brightfloat = float.Parse(reader.ReadLine());
                             }
                         });
@@ -868,7 +868,7 @@ namespace Gravity_Well
                         this.highestLevel = 1;
 
                     this.seOn = this.global.seOn;
-                    this.brightnesschosen = this.global.brightness;
+                    this.brightnesschosen = this.global.brightnessChosen;
                     this.backbrightness = this.global.brightfloat;
                 }
             }
