@@ -176,7 +176,7 @@ namespace Gravity_Well
         private SoundBank mySoundBank;
 
         /// <summary>
-        /// An asteroids sprite.
+        /// The asteroid rectangle that CheckCollisions tests.
         /// </summary>
         private Rectangle asterrectangle;
 
